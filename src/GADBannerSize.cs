@@ -1,0 +1,11 @@
+/// <summary>
+/// Ad banner size identifiers. Numbering starts at 1, not 0.
+/// </summary>
+public enum GADBannerSize
+{
+	BANNER = 1,
+	SMART_BANNER = 2,
+	FULL_BANNER = 3,
+	LEADERBOARD = 4,
+	MEDIUM_RECTANGLE = 5
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Outcome of an in-app purchase flow, where 0 means success.
+/// </summary>
+public enum GADInAppResolution
+{
+	RESOLUTION_SUCCESS = 0,
+	RESOLUTION_FAILURE = 1,
+	RESOLUTION_INVALID_PRODUCT = 2,
+	RESOLUTION_CANCELLED = 3
+}
