@@ -449,7 +449,7 @@ public static class GameCenterHelper
         }         
         ObscuredPrefs.Save();        
         
-        Assets.Game.World.Instance.Cicle.ForceLoad(GameCenterHelper.NotLockedHardMode());
+        World.Instance.Cicle.ForceLoad(GameCenterHelper.NotLockedHardMode());
     }
 
     public static void SaveCurrentLevel(int packId, HardMode mode, int currentLevel)

@@ -2,6 +2,7 @@ using System;
 using Assets.Game.Enums;
 using Assets.Helpers.Contracts;
 using Assets.Helpers.SecurePrefs;
+using Assets.UI.Enums;
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 

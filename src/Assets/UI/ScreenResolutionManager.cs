@@ -41,13 +41,13 @@ namespace Assets.UI {
 			float widthScale = screenWidth / _ReferenceResolution.x;
 			float heightScale = screenHeight / _ReferenceResolution.y;
 			try {
-				World.Gui.Canvas.GetComponent<Canvas> ().scaleFactor = Mathf.Min (widthScale, heightScale) * GuiScale;
+				Gui.Canvas.GetComponent<Canvas> ().scaleFactor = Mathf.Min (widthScale, heightScale) * GuiScale;
 			} catch {				
 				// This blocks the calling thread for 200 ms and tries once more. A second failure
 				// leaves the scale factor unchanged.
 				Thread.Sleep (200);
 				try {
-					World.Gui.Canvas.GetComponent<Canvas> ().scaleFactor = Mathf.Min (widthScale, heightScale) * GuiScale;
+					Gui.Canvas.GetComponent<Canvas> ().scaleFactor = Mathf.Min (widthScale, heightScale) * GuiScale;
 				} catch { }
 			}
 		}

@@ -1,0 +1,10 @@
+namespace Assets.Helpers.Contracts
+{
+    public enum HardMode
+    {
+        Easy,
+        Medium,
+        Hard,
+        NightMare
+    }
+}

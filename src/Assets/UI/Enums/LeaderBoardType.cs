@@ -1,0 +1,9 @@
+namespace Assets.UI.Enums
+{
+    public enum LeaderBoardType
+    {
+        Stars,
+        Coins,
+        Points
+    }
+}
