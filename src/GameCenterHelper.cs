@@ -423,17 +423,15 @@ public static class GameCenterHelper
             oldPrefs.Add(LevelInfo.GetSavedGameName(HardMode.NightMare, packId, false));
 
             SaveCurrentLevel(packId, HardMode.Easy, GetFirstNotPlayed(packId, HardMode.Easy));
-            // The lock check uses the default pack argument, not the loop's packId, so every pack
-            // gets the same unlock answer.
-            if (!SecureItems.IsModeLocked(HardMode.Medium))
+            if (!SecureItems.IsModeLocked(HardMode.Medium, packId))
             {
                 SaveCurrentLevel(packId, HardMode.Medium, GetFirstNotPlayed(packId, HardMode.Medium));
             }
-            if (!SecureItems.IsModeLocked(HardMode.Hard))
+            if (!SecureItems.IsModeLocked(HardMode.Hard, packId))
             {
                 SaveCurrentLevel(packId, HardMode.Hard, GetFirstNotPlayed(packId, HardMode.Hard));
             }
-            if (!SecureItems.IsModeLocked(HardMode.NightMare))
+            if (!SecureItems.IsModeLocked(HardMode.NightMare, packId))
             {
                 SaveCurrentLevel(packId, HardMode.NightMare, GetFirstNotPlayed(packId, HardMode.NightMare));
             }
