@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using Assets.Helpers;
 using Assets.Packs;
 using CodeStage.AntiCheat.ObscuredTypes;
@@ -26,12 +27,19 @@ public abstract class GameTest : IDisposable
         GoogleIAB.ResetForTest();
         Social.Active = null;
         PackManager.CurentPackId = 0;
+        Screen.SetResolution(800, 600, false);
         VungleHelper.LastViewTime = DateTime.MinValue;
         ResetStatics(typeof(InAppHelper), "_isConnected", "_isError", "_purchases");
         ResetStatics(typeof(MascotHelper), "_prevMascot", "_mascotsTransform", "_mascots");
         ResetStatics(typeof(GameCenterHelper), "_prevShowAd", "_notShowdCount");
         ResetStatics(typeof(AdHelper), "_loaded");
         Console.SetOut(Log);
+    }
+
+    /// <summary>How often the line was logged.</summary>
+    protected int Logged(string line)
+    {
+        return Regex.Matches(Log.ToString(), Regex.Escape(line)).Count;
     }
 
     /// <summary>Empties the named private static fields: collections are cleared, the rest set to default.</summary>
