@@ -248,50 +248,34 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>One key-value store, kept in memory for the run.</summary>
-    internal class PrefsStore
+    /// <summary>
+    /// A key-value store kept in memory for the run, one a subclass: PlayerPrefs and the
+    /// obscured prefs each have their own. A value read under another type gives the default.
+    /// </summary>
+    public abstract class PrefsStore<TStore>
     {
-        private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
+        private static readonly Dictionary<string, object> Values = new Dictionary<string, object>();
 
-        public T Get<T>(string key, T defaultValue)
+        protected static T Get<T>(string key, T defaultValue)
         {
             object value;
-            return _values.TryGetValue(key, out value) && value is T ? (T)value : defaultValue;
+            return Values.TryGetValue(key, out value) && value is T ? (T)value : defaultValue;
         }
 
-        public void Set(string key, object value)
-        {
-            _values[key] = value;
-        }
+        protected static void Set(string key, object value) { Values[key] = value; }
 
-        public bool HasKey(string key)
-        {
-            return _values.ContainsKey(key);
-        }
-
-        public void DeleteKey(string key)
-        {
-            _values.Remove(key);
-        }
-
-        public void DeleteAll()
-        {
-            _values.Clear();
-        }
+        public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
+        public static void SetInt(string key, int value) { Set(key, value); }
+        public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
+        public static void SetString(string key, string value) { Set(key, value); }
+        public static bool HasKey(string key) { return Values.ContainsKey(key); }
+        public static void DeleteKey(string key) { Values.Remove(key); }
+        public static void DeleteAll() { Values.Clear(); }
+        public static void Save() { }
     }
 
-    public static class PlayerPrefs
+    public sealed class PlayerPrefs : PrefsStore<PlayerPrefs>
     {
-        private static readonly PrefsStore Store = new PrefsStore();
-
-        public static int GetInt(string key, int defaultValue = 0) { return Store.Get(key, defaultValue); }
-        public static void SetInt(string key, int value) { Store.Set(key, value); }
-        public static string GetString(string key, string defaultValue = "") { return Store.Get(key, defaultValue); }
-        public static void SetString(string key, string value) { Store.Set(key, value); }
-        public static bool HasKey(string key) { return Store.HasKey(key); }
-        public static void DeleteKey(string key) { Store.DeleteKey(key); }
-        public static void DeleteAll() { Store.DeleteAll(); }
-        public static void Save() { }
     }
 
     public static class Social
