@@ -306,7 +306,7 @@ public static class GameCenterHelper
     {
         // Whole days since DateTime.MinValue on local time, which fits in an int. It is compared
         // against the same count elsewhere.
-        int currentTime = Convert.ToInt32((DateTime.Now - DateTime.MinValue).TotalDays);
+        int currentTime = (int)(DateTime.Now - DateTime.MinValue).TotalDays;
         // Coins are added before the timestamp is written, so a failure between the two grants
         // coins without recording the gift day.
         AddCoins(coins);
@@ -817,7 +817,7 @@ public static class GameCenterHelper
     {
         // The date and the score are written together so that GetBestDayScore can tell a score
         // from an earlier day.
-        PlayerPrefs.SetInt(BestDayScoreDateKey, Convert.ToInt32(DateTime.Now.Subtract(DateTime.MinValue).TotalDays));
+        PlayerPrefs.SetInt(BestDayScoreDateKey, (int)DateTime.Now.Subtract(DateTime.MinValue).TotalDays);
         PlayerPrefs.SetInt(BestDayScoreKey, score);
         PlayerPrefs.Save();
     }
@@ -835,11 +835,11 @@ public static class GameCenterHelper
     {
         if (!PlayerPrefs.HasKey(BestDayScoreDateKey))
         {
-            PlayerPrefs.SetInt(BestDayScoreDateKey, Convert.ToInt32(DateTime.Now.Subtract(DateTime.MinValue).TotalDays));
+            PlayerPrefs.SetInt(BestDayScoreDateKey, (int)DateTime.Now.Subtract(DateTime.MinValue).TotalDays);
             PlayerPrefs.Save();
         }
         int currentTime = PlayerPrefs.GetInt(BestDayScoreDateKey);
-        if (currentTime != Convert.ToInt32(DateTime.Now.Subtract(DateTime.MinValue).TotalDays))
+        if (currentTime != (int)DateTime.Now.Subtract(DateTime.MinValue).TotalDays)
         {
             PlayerPrefs.DeleteKey(BestDayScoreKey);
             PlayerPrefs.Save();

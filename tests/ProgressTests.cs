@@ -126,6 +126,33 @@ public class ProgressTests : GameTest
     }
 
     [Fact]
+    public void TodaysBestScoreHoldsPastNoonAndTheDayGiftComesBackAtMidnight()
+    {
+        var morning = (10 - DateTime.UtcNow.Hour + 36) % 24 - 12;
+        try
+        {
+            SetUtcOffset(morning);
+            GameCenterHelper.SaveScore(50);
+            SetUtcOffset(morning + 3);
+            Assert.Equal(50, GameCenterHelper.GetBestDayScore());
+            GameCenterHelper.SaveDayGift();
+            Assert.True(QuestHelper.GiftOfTheDay() < TimeSpan.FromHours(12));
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("TZ", null);
+            TimeZoneInfo.ClearCachedData();
+        }
+    }
+
+    /// <summary>Moves local time to the given hours from UTC, through the time zone.</summary>
+    private static void SetUtcOffset(int hours)
+    {
+        Environment.SetEnvironmentVariable("TZ", "Etc/GMT" + (hours > 0 ? "-" : "+") + Math.Abs(hours));
+        TimeZoneInfo.ClearCachedData();
+    }
+
+    [Fact]
     public void OnlyOwnedModsCanBeChosen()
     {
         PlayerPrefs.SetString(GameCenterHelper.ModsKey, "5,7");
