@@ -9,7 +9,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 namespace Assets.Helpers {
     public static class GooglePlayServicesHelper
     {
-        #region Regural keyboard
+        #region Leaderboard ids
 
         private static ObscuredString ArchivedStarsReportId = "YOUR_STARS_LEADERBOARD_ID";
         private static ObscuredString ArchivedStarsReportIdNew = "YOUR_STARS_NEW_LEADERBOARD_ID";
@@ -76,7 +76,7 @@ namespace Assets.Helpers {
                 GooglePlayGames.PlayGamesPlatform.Activate();
                 if (!Social.localUser.authenticated)
                 {
-                    Social.localUser.Authenticate(success => { if (success) { try { action.Invoke(); } catch { } } else { } });
+                    Social.localUser.Authenticate(success => { if (success) { try { action.Invoke(); } catch { } } });
                 }
                 else
                 {
@@ -92,56 +92,49 @@ namespace Assets.Helpers {
             {
                 AutenitficateExecute(() =>
                 {
-                    try
-                    {
+                    string leaderboardId;
+                    ObscuredLong score;
 
-                        string leaderboardId;
-                        ObscuredLong score;
-
-                        switch (type)
-                        {
-                            case LeaderBoardType.Coins:
-                                // Coins go through int before long, matching GetCoins.
-                                score = (long)(int)SecureItems.Coins;
-                                leaderboardId = RichestPlayerId;
-                                // Players below 200000 coins report to the separate newer board.
-                                if ((long)score < 200000)
-                                {
-                                    leaderboardId = RichestPlayerIdNew;
-                                }
-                                break;
-                            case LeaderBoardType.Points:
-                                score = SecureItems.MaxPoints;
-                                leaderboardId = PointsPlayerId;
-                                // The board is chosen by the max point level (below 150), while
-                                // the value reported is MaxPoints.
-                                if (SecureItems.MaxPointLevel < 150)
-                                {
-                                    leaderboardId = PointsPlayerIdNew;
-                                }
-                                break;
-                            case LeaderBoardType.Stars:
-                                score = (long)GameCenterHelper.GetAchivedStars();
-                                leaderboardId = ArchivedStarsReportId;
-                                // Below 4000 stars, out of at most 9216, the newer board is used.
-                                if ((long)score < 4000)
-                                {
-                                    leaderboardId = ArchivedStarsReportIdNew;
-                                }
-                                break;
-                            default:
-                                return;
-                        }
-                        // Zero or negative scores are not reported, but the board is still shown.
-                        if ((long)score > 0)
-                        {
-                            Social.ReportScore((long)score, leaderboardId, (result) => { });
-                        }
-                        ((GooglePlayGames.PlayGamesPlatform)Social.Active).ShowLeaderboardUI(leaderboardId);
-                    }
-                    finally
+                    switch (type)
                     {
+                        case LeaderBoardType.Coins:
+                            // Coins go through int before long, matching GetCoins.
+                            score = (int)SecureItems.Coins;
+                            leaderboardId = RichestPlayerId;
+                            // Players below 200000 coins report to the separate newer board.
+                            if (score < 200000)
+                            {
+                                leaderboardId = RichestPlayerIdNew;
+                            }
+                            break;
+                        case LeaderBoardType.Points:
+                            score = SecureItems.MaxPoints;
+                            leaderboardId = PointsPlayerId;
+                            // The board is chosen by the max point level (below 150), while
+                            // the value reported is MaxPoints.
+                            if (SecureItems.MaxPointLevel < 150)
+                            {
+                                leaderboardId = PointsPlayerIdNew;
+                            }
+                            break;
+                        case LeaderBoardType.Stars:
+                            score = GameCenterHelper.GetAchivedStars();
+                            leaderboardId = ArchivedStarsReportId;
+                            // Below 4000 stars, out of at most 9216, the newer board is used.
+                            if (score < 4000)
+                            {
+                                leaderboardId = ArchivedStarsReportIdNew;
+                            }
+                            break;
+                        default:
+                            return;
                     }
+                    // Zero or negative scores are not reported, but the board is still shown.
+                    if (score > 0)
+                    {
+                        Social.ReportScore(score, leaderboardId, (result) => { });
+                    }
+                    ((GooglePlayGames.PlayGamesPlatform)Social.Active).ShowLeaderboardUI(leaderboardId);
                 });
             }
             catch { }
