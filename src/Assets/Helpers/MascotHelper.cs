@@ -41,9 +41,9 @@ namespace Assets.Helpers
 
                     _prevMascot.SetActive(false);
                 }
-                catch (Exception special)
+                catch (Exception e)
                 {
-                    Debug.Log(special.Message);
+                    Debug.Log(e.Message);
                 }
                 finally
                 {
@@ -71,16 +71,16 @@ namespace Assets.Helpers
                     _mascots.Add(Packs.PackManager.CurentPackId, packMascots);
                 }
 
-                GameObject prevMascot;
-                if (!packMascots.TryGetValue(mascotType, out prevMascot))
+                GameObject mascot;
+                if (!packMascots.TryGetValue(mascotType, out mascot))
                 {
                     Debug.Log("Mascot not found X_X");
                     return;
                 }
 
-                _prevMascot = prevMascot;
-                prevMascot.SetActive(true);
-                UnityUiHelper.Subscribe(prevMascot, OnClick);
+                _prevMascot = mascot;
+                mascot.SetActive(true);
+                UnityUiHelper.Subscribe(mascot, OnClick);
             }
             catch (Exception e)
             {

@@ -64,8 +64,8 @@ namespace Assets.UI
 			if (obj.name.StartsWith ("Realm_")) {
 				// The suffix becomes the pack id: "Realm_2" gives 2. A non-numeric suffix throws
 				// FormatException.
-				var level = Convert.ToInt32 (obj.name.Replace ("Realm_", string.Empty));
-				PackManager.ChangePack (level);
+				var packId = Convert.ToInt32 (obj.name.Replace ("Realm_", string.Empty));
+				PackManager.ChangePack (packId);
 				World.Instance.Cicle.ForceLoad (GameCenterHelper.NotLockedHardMode (-1));
 				World.Instance.Cicle.StateChange (GameState.Splash);
 			} else {
