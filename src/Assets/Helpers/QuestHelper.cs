@@ -35,14 +35,14 @@ namespace Assets.Helpers
             var days = ObscuredPrefs.GetInt("InstallButtonDate", DateTime.MinValue.Day);
             var lastInstalled = DateTime.MinValue.AddDays(days+3);
             
-            return (lastInstalled) - DateTime.Now;
+            return lastInstalled - DateTime.Now;
         }
 
         public static TimeSpan GiftOfTheDay()
         {
             var days=ObscuredPrefs.GetInt(GameCenterHelper.DayGiftKey, DateTime.MinValue.Day);
             var lastVisited = DateTime.MinValue.AddDays(days + 1);
-            return (lastVisited) - DateTime.Now;
+            return lastVisited - DateTime.Now;
         }
 
         public static bool RecalculateCompletedCount()
